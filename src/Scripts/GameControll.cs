@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using XmlReader;
+using static XmlReader;
 using DG.Tweening;
 
 public class GameControll : MonoBehaviour
@@ -400,7 +400,7 @@ public class GameControll : MonoBehaviour
     {
         m_dataLD = GameData.Instance.m_dataLD;
         m_dataID = GameData.Instance.m_dataID;
-        m_maxLevel = m_dataID.Length;
+        m_maxLevel = m_dataID.Length - 1;
         m_level = PlayerPrefs.GetInt("GameLevel", 1);
         m_targetCount = (m_dataLD[m_level]).targetCount*2;
         m_dangerColorID = (m_dataLD[m_level]).itemColorId;

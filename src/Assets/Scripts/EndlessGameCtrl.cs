@@ -433,7 +433,7 @@ public class EndlessGameCtrl : MonoBehaviour
 		totalWeightValue = ProrityToInt(len);
 		int randomValue = UnityEngine.Random.Range(0, totalWeightValue);
 		//根据(当前分数阶段)things长度区间来判断返回随机几号预制件
-		for (int i = 0; i < len - 1; i++)
+		for (int i = 0; i < len; i++)
 		{
 			int left = 0;
 			int right = 0;

@@ -82,12 +82,12 @@ public class UnityCallJava : MonoBehaviour
                     GameControll.Instance.m_reviveCount++;
                     PlayerPrefs.SetInt("ReviveCount", GameControll.Instance.m_reviveCount);
 
-                    GameControll.Instance.ReviveGame(giftId: 0, hasFull: true);//不直接复活,先提示玩家复活二选项
+                    GameControll.Instance.ReviveGame(diaNum: 0, isLooKed: true);//不直接复活,先提示玩家复活二选项
                 }
                 else
                 {
                     //广告未完整播放
-                    GameControll.Instance.ReviveGame(giftId: 0, hasFull: false);//通知玩家失败弹出选项
+                    GameControll.Instance.ReviveGame(diaNum: 0, isLooKed: false);//通知玩家失败弹出选项
                 }
             }
             else if (GameData.Instance.m_gameMode == GameData.GameMode.EndlessMode)
@@ -99,12 +99,12 @@ public class UnityCallJava : MonoBehaviour
                     EndlessGameCtrl.Instance.m_reviveCount++;
                     PlayerPrefs.SetInt("ReviveCount", EndlessGameCtrl.Instance.m_reviveCount);
 
-                    EndlessGameCtrl.Instance.ReviveGame(giftId: 0, hasFull: true);//不直接复活,先提示玩家复活二选项
+                    EndlessGameCtrl.Instance.ReviveGame(diaNum: 0, isLooKed: true);//不直接复活,先提示玩家复活二选项
                 }
                 else
                 {
                     //广告未完整播放
-                    EndlessGameCtrl.Instance.ReviveGame(giftId: 0, hasFull: false);//通知玩家失败弹出选项
+                    EndlessGameCtrl.Instance.ReviveGame(diaNum: 0, isLooKed: false);//通知玩家失败弹出选项
                 }
             }
 
