@@ -181,7 +181,19 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            m_task = url.StartsWith("file://") ? Task.Run(() => File.ReadAllBytes(url.Substring("file://".Length))) : s_http.GetByteArrayAsync(url);
+            m_task = url.StartsWith("file://") ? ReadFile(url.Substring("file://".Length)) : s_http.GetByteArrayAsync(url);
+        }
+
+        private static Task<byte[]> ReadFile(string path)
+        {
+            try
+            {
+                return Task.FromResult(File.ReadAllBytes(path));
+            }
+            catch (Exception e)
+            {
+                return Task.FromException<byte[]>(e);
+            }
         }
 
         public bool isDone
