@@ -218,27 +218,39 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        private static float Lerp(float from, float to, float k)
+        // A tween of one float, read when the tween starts.
+        private static Tweener To(UnityEngine.Object target, float duration, Func<float> get, Action<float> set, float endValue)
         {
-            return from + (to - from) * k;
+            return new Tweener(target, duration, () =>
+            {
+                float from = get();
+                return k => set(from + (endValue - from) * k);
+            });
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.localPosition.x;
-                return k => target.localPosition.x = Lerp(from, endValue, k);
-            });
+            return To(target, duration, () => target.localPosition.x, x => target.localPosition.x = x, endValue);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.localPosition.y;
-                return k => target.localPosition.y = Lerp(from, endValue, k);
-            });
+            return To(target, duration, () => target.localPosition.y, y => target.localPosition.y = y, endValue);
+        }
+
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
+        {
+            return To(target, duration, () => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z), endValue);
+        }
+
+        public static Tweener DOScaleX(this Transform target, float endValue, float duration)
+        {
+            return To(target, duration, () => target.localScale.x, x => target.localScale.x = x, endValue);
+        }
+
+        public static Tweener DOScaleY(this Transform target, float endValue, float duration)
+        {
+            return To(target, duration, () => target.localScale.y, y => target.localScale.y = y, endValue);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
@@ -250,43 +262,12 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
-        {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.position.y;
-                return k =>
-                {
-                    Vector3 position = target.position;
-                    target.position = new Vector3(position.x, Lerp(from, endValue, k), position.z);
-                };
-            });
-        }
-
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
             return new Tweener(target, duration, () =>
             {
                 Vector3 from = target.localScale;
                 return k => target.localScale = from + (new Vector3(endValue, endValue, endValue) - from) * k;
-            });
-        }
-
-        public static Tweener DOScaleX(this Transform target, float endValue, float duration)
-        {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.localScale.x;
-                return k => target.localScale.x = Lerp(from, endValue, k);
-            });
-        }
-
-        public static Tweener DOScaleY(this Transform target, float endValue, float duration)
-        {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.localScale.y;
-                return k => target.localScale.y = Lerp(from, endValue, k);
             });
         }
 

@@ -61,7 +61,7 @@ public class EndlessTests
         }
         Assert.Contains("[sound] star", output);
         Assert.Equal(10, EggMove.Instance.m_eggImpact);
-        Assert.True(EggMove.Instance.m_eggTrriger.activeSelf);
+        Assert.True(EggMove.Instance.m_eggTrriger.activeInHierarchy);
 
         int score = EndlessGameCtrl.Instance.m_score;
         output = Game.Run("land sector");

@@ -19,12 +19,12 @@ public class LevelTests
             Assert.Equal(7, layers.Length);
             Assert.Equal("safe(Clone)", layers[0]);
             Assert.Contains("已完成：0%", screen);
-            Assert.True(GameControll.Instance.m_noviceGuide.activeSelf);
+            Assert.True(GameControll.Instance.m_noviceGuide.activeInHierarchy);
 
             float before = Game.Find("GameCylinder").transform.rotation.y;
             Game.Run("drag 30");
             Assert.NotEqual(before, Game.Find("GameCylinder").transform.rotation.y);
-            Assert.False(GameControll.Instance.m_noviceGuide.activeSelf);
+            Assert.False(GameControll.Instance.m_noviceGuide.activeInHierarchy);
             Assert.Equal(1, PlayerPrefs.GetInt("IsNoviceGuide", 0));
         }
     }
@@ -44,16 +44,34 @@ public class LevelTests
         Assert.Contains("[sound] bounce", output);
         Assert.Equal(23 + 0.5f + EggMove.Instance.m_hight, Game.Egg.position.y, 2);
 
+        float camera = Game.Find("GameCamera").transform.position.y;
         for (int i = 0; i < 4; i++)
         {
             Game.Run("land gap");
         }
+        Assert.True(Game.Find("GameCamera").transform.position.y < camera - 8);
         Transform other = GameObject.FindGameObjectWithTag("Cylinder1").transform;
         Assert.Equal(-28, other.position.y);
         string[] refill = Game.Layers("Cylinder1");
         Assert.Equal(5, refill.Length);
         Assert.Equal("window(Clone)", refill.Last());
         Assert.Contains("moveSign(Clone)", Enumerable.Range(0, other.childCount).Select(i => other.GetChild(i).name));
+    }
+
+    [Fact]
+    public void Obstacles_Animate()
+    {
+        Game.Home(3);
+        Game.Run("click StartBtnLevel");
+        Transform[] moving = Engine.objects.Where(o => o.activeInHierarchy && (o.name == "snag" || o.GetComponent<Rotator>() != null)).Select(o => o.transform).ToArray();
+        Quaternion[] rotations = moving.Select(t => t.localRotation).ToArray();
+        Vector3[] positions = moving.Select(t => t.localPosition).ToArray();
+        Game.Run("wait 1");
+        Assert.NotEmpty(moving);
+        for (int i = 0; i < moving.Length; i++)
+        {
+            Assert.True(!rotations[i].Equals(moving[i].localRotation) || !positions[i].Equals(moving[i].localPosition), moving[i].parent.name);
+        }
     }
 
     [Fact]
@@ -86,13 +104,7 @@ public class LevelTests
     [Fact]
     public void Victory_SavesNextLevel_NextReplaysWithoutStartScreen()
     {
-        Game.Home(1);
-        Game.Run("click StartBtnLevel");
-        for (int i = 0; i < 20 && Game.Alpha("VictoryPanel") == 0; i++)
-        {
-            Game.Run("land gap");
-        }
-        Assert.Equal(1, Game.Alpha("VictoryPanel"));
+        PlayToVictory(1);
         Assert.Equal(2, PlayerPrefs.GetInt("GameLevel", 1));
         Assert.Equal(100, GameControll.Instance.m_slider.value);
 
@@ -105,13 +117,7 @@ public class LevelTests
     [Fact]
     public void LastLevel_StaysTheLastAfterVictory_AndLoadsAgain()
     {
-        Game.Home(3);
-        Game.Run("click StartBtnLevel");
-        for (int i = 0; i < 30 && Game.Alpha("VictoryPanel") == 0; i++)
-        {
-            Game.Run("land gap");
-        }
-        Assert.Equal(1, Game.Alpha("VictoryPanel"));
+        PlayToVictory(3);
         Assert.Equal(3, PlayerPrefs.GetInt("GameLevel", 1));
 
         Game.Run("click victoryHomeBtn");
@@ -119,5 +125,17 @@ public class LevelTests
         Game.Run("click StartBtnLevel");
         Assert.Equal(3, GameControll.Instance.m_level);
         Assert.Equal(7, Game.Layers("Cylinder0").Length);
+    }
+
+    // Starts the level from the start screen and falls through every layer to the window.
+    private static void PlayToVictory(int level)
+    {
+        Game.Home(level);
+        Game.Run("click StartBtnLevel");
+        for (int i = 0; i < 30 && Game.Alpha("VictoryPanel") == 0; i++)
+        {
+            Game.Run("land gap");
+        }
+        Assert.Equal(1, Game.Alpha("VictoryPanel"));
     }
 }

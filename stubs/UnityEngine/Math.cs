@@ -64,11 +64,6 @@ namespace UnityEngine
             currentVelocity = (currentVelocity - temp * omega) * exp;
             return target + (change + temp) * exp;
         }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ", " + z.ToString("0.00") + ")";
-        }
     }
 
     public struct Quaternion

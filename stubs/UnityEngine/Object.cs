@@ -95,11 +95,6 @@ namespace UnityEngine
 
         public string tag { get; set; }
 
-        public bool activeSelf
-        {
-            get { return m_activeSelf; }
-        }
-
         public bool activeInHierarchy
         {
             get { return m_activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }

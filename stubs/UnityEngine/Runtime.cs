@@ -80,9 +80,7 @@ namespace UnityEngine
 
     public enum TouchPhase
     {
-        Began,
-        Moved,
-        Ended
+        Moved
     }
 
     public enum KeyCode
