@@ -53,14 +53,7 @@ namespace UnityEngine
                 }
             }
             DG.Tweening.DOTween.Update(Time.deltaTime);
-            foreach (KeyValuePair<GameObject, float> destroy in s_destroys.ToArray())
-            {
-                if (destroy.Value <= Time.time)
-                {
-                    s_destroys.Remove(destroy);
-                    DestroyNow(destroy.Key);
-                }
-            }
+            DestroyDue();
             if (s_sceneToLoad != null)
             {
                 LoadNow();
@@ -93,14 +86,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.scenes[sceneName]();
             s_holdWake--;
             Wake();
-            foreach (KeyValuePair<GameObject, float> destroy in s_destroys.ToArray())
-            {
-                if (destroy.Value <= Time.time)
-                {
-                    s_destroys.Remove(destroy);
-                    DestroyNow(destroy.Key);
-                }
-            }
+            DestroyDue();
         }
 
         internal static void Added(Component component)
@@ -148,6 +134,18 @@ namespace UnityEngine
                     {
                         Call(behaviour, "OnEnable", null);
                     }
+                }
+            }
+        }
+
+        private static void DestroyDue()
+        {
+            foreach (KeyValuePair<GameObject, float> destroy in s_destroys.ToArray())
+            {
+                if (destroy.Value <= Time.time)
+                {
+                    s_destroys.Remove(destroy);
+                    DestroyNow(destroy.Key);
                 }
             }
         }
