@@ -1,7 +1,6 @@
 // Jobs 10 and 11: the promoted icons and the Android bridge's calls and callbacks.
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

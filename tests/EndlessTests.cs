@@ -68,7 +68,7 @@ public class EndlessTests
         Assert.Contains("[sound] clear", output);
         Assert.Equal(9, EggMove.Instance.m_eggImpact);
         Assert.Equal(score + 1, EndlessGameCtrl.Instance.m_score);
-        output = Game.Run("land danger");
+        Game.Run("land danger");
         Assert.Equal(8, EggMove.Instance.m_eggImpact);
         Assert.False(GameData.Instance.m_isGameOver);
     }
