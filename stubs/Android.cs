@@ -2,6 +2,7 @@
 // UnityPlayer.currentActivity. Each call prints one line; the ad callbacks come back by message to the
 // UnityCallJava object, as UnitySendMessage does. Promoted icons come from the EGGDROP_ICON_URLS setting.
 using System;
+using System.Collections;
 
 namespace UnityEngine
 {
@@ -35,6 +36,21 @@ namespace UnityEngine
         // What the ad SDK answers: "1" ready / watched to the end, "0" not. Only a test's own call changes them.
         public static string adReady = "1";
         public static string adWatched = "1";
+
+        // Started as Android, the activity asks for the splash ad once the game has taken it.
+        public UnityPlayerActivity()
+        {
+            if (Application.platform == RuntimePlatform.Android)
+            {
+                GameObject.Find("UnityCallJava").GetComponent<MonoBehaviour>().StartCoroutine(ShowSplash());
+            }
+        }
+
+        private static IEnumerator ShowSplash()
+        {
+            yield return null;
+            Send("ShowSplash", null);
+        }
 
         public override T Call<T>(string methodName, params object[] args)
         {

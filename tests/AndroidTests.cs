@@ -1,5 +1,6 @@
 // Jobs 10 and 11: the promoted icons and the Android bridge's calls and callbacks.
 using System;
+using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -53,5 +54,33 @@ public class AndroidTests
         Assert.Equal(0, Game.Alpha("RevivePanel"));
         Assert.False(GameData.Instance.m_isGameOver);
         Assert.Equal(1, PlayerPrefs.GetInt("CurSorce", 0));
+    }
+
+    [Fact]
+    public void SplashAd_IsStartedByTheActivity_OnlyWhenStartedAsAndroid()
+    {
+        string output = Start("--android");
+        Assert.Contains("[android] openAd(splash)", output);
+        Assert.Contains("调用了开屏广告!", output);
+
+        output = Start("");
+        Assert.DoesNotContain("openAd(splash)", output);
+        Assert.DoesNotContain("调用了开屏广告!", output);
+    }
+
+    // The start in its own process, as a player runs it, told to quit at once.
+    private static string Start(string arguments)
+    {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(Host).Assembly.Location + "\" " + arguments);
+        start.RedirectStandardInput = true;
+        start.RedirectStandardOutput = true;
+        start.Environment["EGGDROP_DATA"] = Path.Combine(Path.GetTempPath(), "eggdrop-start-" + Guid.NewGuid().ToString("N"));
+        using (Process process = Process.Start(start))
+        {
+            process.StandardInput.WriteLine("quit");
+            string output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            return output;
+        }
     }
 }
