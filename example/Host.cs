@@ -31,16 +31,26 @@ public static class Host
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string argument = words.Length > 1 ? words[1] : "";
+        float number;
+        KeyCode key;
         switch (words.Length > 0 ? words[0] : "")
         {
             case "click":
                 Click(argument);
                 break;
             case "drag":
-                Drag(float.Parse(argument, CultureInfo.InvariantCulture));
+                if (!float.TryParse(argument, CultureInfo.InvariantCulture, out number))
+                {
+                    goto default;
+                }
+                Drag(number);
                 break;
             case "key":
-                Input.keyDown = (KeyCode)Enum.Parse(typeof(KeyCode), argument);
+                if (!Enum.TryParse(argument, out key))
+                {
+                    goto default;
+                }
+                Input.keyDown = key;
                 Engine.Frame();
                 Input.keyDown = KeyCode.None;
                 break;
@@ -48,7 +58,11 @@ public static class Host
                 Land(argument);
                 break;
             case "wait":
-                Frames((int)(float.Parse(argument, CultureInfo.InvariantCulture) / 0.02f));
+                if (!float.TryParse(argument, CultureInfo.InvariantCulture, out number))
+                {
+                    goto default;
+                }
+                Frames((int)(number / 0.02f));
                 break;
             case "quit":
                 quit = true;

@@ -1,5 +1,6 @@
 // Job 7 and the egg's star: endless mode, its score bands, the star's impact and EggTrriger's smashes.
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -11,14 +12,18 @@ public class EndlessTests
         Game.Home();
         string output = Game.Run("click StartBtnEndless");
         Assert.Contains("[sound] bgmEndless (loop)", output);
+        Assert.DoesNotContain("zltq_end", output);
         Assert.NotNull(Game.Find("EndlessGameCtrl"));
         Assert.Equal(GameData.GameMode.EndlessMode, GameData.Instance.m_gameMode);
 
         Game.Run("land gap", "land gap");
         Assert.Equal(3, EndlessGameCtrl.Instance.m_score);
-        Assert.Contains("curText: 3", Game.Run("land danger"));
+        string died = Game.Run("land danger") + Game.Run("wait 1");
+        Assert.Contains("curText: 3", died);
+        Assert.Single(Regex.Matches(died, "zltq_end"));
         Assert.Equal(1, Game.Alpha("RevivePanel"));
         string screen = Game.Run("click passBtn");
+        Assert.Contains("TJCustomEvent(zltq_end, 3)", screen);
         Assert.Contains("curScoreText: 3", screen);
         Assert.Contains("bestScoreText: 3", screen);
 

@@ -1,5 +1,6 @@
 // Jobs 3, 4 and 5: level play, the egg and the layers, the victory; and the rules they rest on.
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +28,8 @@ public class LevelTests
             Assert.False(GameControll.Instance.m_noviceGuide.activeInHierarchy);
             Assert.Equal(1, PlayerPrefs.GetInt("IsNoviceGuide", 0));
         }
+        string usage = Game.Run("drag x", "key", "wait");
+        Assert.Equal(3, Regex.Matches(usage, "commands: ").Count);
     }
 
     [Fact]

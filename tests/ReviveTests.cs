@@ -1,5 +1,6 @@
 // Job 6: death, the revive panel and the rewarded ad, the settle panel; the revive limit and the ad's answers.
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,7 @@ public class ReviveTests
         Assert.Equal(1, Game.Alpha("RevivePanel"));
         Assert.Contains("timer: 9", screen);
         Assert.True(GameData.Instance.m_isGameOver);
+        Assert.Single(Regex.Matches(screen + Game.Run("wait 1"), "zltq_end"));
 
         float y = Game.Egg.position.y;
         int safeLayers = Engine.objects.Count(o => o.name == "safe(Clone)");
@@ -37,12 +39,14 @@ public class ReviveTests
         foreach (string end in new[] { "click passBtn", "click closeBtn", "wait 10" })
         {
             Game.Home();
-            string screen = Game.Run("click StartBtnLevel", "land gap", "land danger", end);
+            Game.Run("click StartBtnLevel", "land gap", "land danger");
+            string screen = Game.Run(end);
             Assert.Equal(0, Game.Alpha("RevivePanel"));
             Assert.Equal(1, Game.Alpha("SettlePanel"));
             Assert.Contains("degreeTxt: 完成：8%", screen);
+            Assert.Contains("TJCustomEvent(zltq_end, 1)", screen);
         }
-        Game.Run("click againBtn");
+        Assert.DoesNotContain("zltq_end", Game.Run("click againBtn"));
         Assert.Equal(0, Game.Alpha("StartLayer"));
         Assert.Equal(0, Game.Alpha("SettlePanel"));
         Assert.False(GameData.Instance.m_isGameOver);

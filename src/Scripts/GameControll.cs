@@ -190,11 +190,8 @@ public class GameControll : MonoBehaviour
                 }
                 if (m_mainCylinder)
                 {
-                    float x1 = m_mainCylinder.transform.rotation.x;
-                    float z1 = m_mainCylinder.transform.rotation.z;
-                    float y1 = m_mainCylinder.transform.rotation.y;
-                    float y2 = y1 - ms * GameData.Instance.m_rateMouse;
-                    m_mainCylinder.transform.Rotate(new Vector3(x1, y2, z1));
+                    float y2 = -ms * GameData.Instance.m_rateMouse;
+                    m_mainCylinder.transform.Rotate(new Vector3(0, y2, 0));
                 }
                 
             }
@@ -215,10 +212,8 @@ public class GameControll : MonoBehaviour
                 if (m_mainCylinder)
                 {
                     Vector2 delPos = Input.GetTouch(0).deltaPosition;
-                    float x1 = m_mainCylinder.transform.rotation.x;
-                    float z1 = m_mainCylinder.transform.rotation.z;
                     float y1 = -delPos.x*GameData.Instance.m_rateTouch/Screen.width;
-                    m_mainCylinder.transform.Rotate(new Vector3(x1, y1, z1));
+                    m_mainCylinder.transform.Rotate(new Vector3(0, y1, 0));
                 }
 
             }

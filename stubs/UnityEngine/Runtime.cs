@@ -172,7 +172,7 @@ namespace UnityEngine
     }
 
     // Downloads http(s) and reads file:// URLs; a coroutine that yields it waits until it is done.
-    public class WWW
+    public class WWW : IDisposable
     {
         private static readonly HttpClient s_http = new HttpClient();
         private readonly Task<byte[]> m_task;
@@ -207,6 +207,11 @@ namespace UnityEngine
         public Texture2D texture
         {
             get { return new Texture2D(m_task.Result); }
+        }
+
+        // Nothing native is held here.
+        public void Dispose()
+        {
         }
     }
 

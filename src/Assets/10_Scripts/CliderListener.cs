@@ -108,7 +108,7 @@ public class CliderListener : MonoBehaviour
                         Transform sangTrans = childTrans.GetChild(j);
                         DeleteChild(sangTrans, originPos);
                     }
-                    Destroy(childTrans.gameObject);
+                    Destroy(childTrans.gameObject, 0.3f);
                 }
                 else
                 DeleteChild(childTrans, originPos);
@@ -137,7 +137,7 @@ public class CliderListener : MonoBehaviour
                         sangTrans.GetComponent<Renderer>().material.DOColor(myColor, 0.2f);
                         DeleteChild(sangTrans, originPos);
                     }
-                    Destroy(childTrans.gameObject);
+                    Destroy(childTrans.gameObject, 0.3f);
                 }
                 else
                 {
@@ -165,7 +165,7 @@ public class CliderListener : MonoBehaviour
         deleteChild.AppendInterval(0.02f);
         deleteChild.OnComplete(() =>
         {
-            if (GameObject.Find("GameCamera").transform)
+            if (child && GameObject.Find("GameCamera").transform)
             {
                 child.SetParent(GameObject.Find("GameCamera").transform);
 

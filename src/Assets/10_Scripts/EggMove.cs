@@ -158,7 +158,7 @@ public class EggMove : MonoBehaviour
                 else if (collision.collider.name == "danger")
                 {
                     Transform trans = collision.collider.transform.parent;
-                    if (trans.name == "sang")
+                    if (trans.name == "snag")
                     {
                         m_failedCylinder = trans.parent.parent.gameObject;
                         m_failedPos = trans.parent.transform.position.y;
@@ -203,7 +203,7 @@ public class EggMove : MonoBehaviour
                 else if (collision.collider.name == "danger")
                 {
                     Transform trans = collision.collider.transform.parent;
-                    if (trans.name == "sang")
+                    if (trans.name == "snag")
                     {
                         m_failedCylinder = trans.parent.parent.gameObject;
                         m_failedPos = trans.parent.transform.position.y;
@@ -320,7 +320,7 @@ public class EggMove : MonoBehaviour
                         sangTrans.GetComponent<Renderer>().material.DOColor(myColor, 0.2f);
                         DeleteChild(sangTrans, originPos);
                     }
-                    Destroy(childTrans.gameObject);
+                    Destroy(childTrans.gameObject, 0.3f);
                 }
                 else
                 {
@@ -347,7 +347,7 @@ public class EggMove : MonoBehaviour
         deleteChild.AppendInterval(0.02f);
         deleteChild.OnComplete(() =>
         {
-            if (GameObject.Find("GameCamera").transform)
+            if (child && GameObject.Find("GameCamera").transform)
             {
                 child.SetParent(GameObject.Find("GameCamera").transform);
 

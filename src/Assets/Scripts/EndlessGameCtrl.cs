@@ -153,11 +153,8 @@ public class EndlessGameCtrl : MonoBehaviour
                 }
                 if (m_mainCylinder)
                 {
-                    float nowX = m_mainCylinder.transform.rotation.x;
-                    float nowZ = m_mainCylinder.transform.rotation.z;
-                    float nowY = m_mainCylinder.transform.rotation.y;
-                    float newY = nowY - mouseInputX * GameData.Instance.m_rateMouse;
-                    m_mainCylinder.transform.Rotate(new Vector3(nowX, newY, nowZ));
+                    float newY = -mouseInputX * GameData.Instance.m_rateMouse;
+                    m_mainCylinder.transform.Rotate(new Vector3(0, newY, 0));
                 }
             }
         }
@@ -173,11 +170,9 @@ public class EndlessGameCtrl : MonoBehaviour
             if (Input.GetTouch(0).phase == TouchPhase.Moved && m_mainCylinder)
             {
                 Vector2 DeltaPos = Input.GetTouch(0).deltaPosition;
-                float nowX = m_mainCylinder.transform.rotation.x;
-                float nowZ = m_mainCylinder.transform.rotation.z;
                 float newY = (-DeltaPos.x) * GameData.Instance.m_rateTouch / Screen.width;
-                m_mainCylinder.transform.Rotate(new Vector3(nowX,
-                     newY, nowZ));
+                m_mainCylinder.transform.Rotate(new Vector3(0,
+                     newY, 0));
             }
         }
 

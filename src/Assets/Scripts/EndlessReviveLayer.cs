@@ -80,6 +80,7 @@ public class EndlessReviveLayer : MonoBehaviour {
 			m_isOpenTimer = true;
 			m_timer = 9;
 			m_timeTxt.text = m_timer.ToString();
+			ShowLayer();
         }
         else
 		{
@@ -100,7 +101,6 @@ public class EndlessReviveLayer : MonoBehaviour {
 	{
 		if (m_isOpenTimer )
 		{
-			ShowLayer();
 			sequence.Play();
 			m_timerBg.transform.localRotation*= Quaternion.Euler(0, 0, - 60 * Time.deltaTime);
 			if (m_timer > -1)

@@ -34,7 +34,6 @@ public class EndlessSettleLayer : MonoBehaviour {
 		m_againBtn.onClick.AddListener(OnAgainBtnClick);
 		m_homeBtn = GameObject.Find("homeBtn").GetComponent<Button>();
 		m_homeBtn.onClick.AddListener(OnHomeBtnClick);
-		UnityCallJava.Instance.TJCustomEvent("zltq_end", EndlessGameCtrl.Instance.m_score.ToString());
 	}
 	/// <summary>
 	/// 刷新文本
@@ -65,6 +64,7 @@ public class EndlessSettleLayer : MonoBehaviour {
 	public void ShowLayer()
 	{
 		AudioManger.Instance.OncePlay("lose", 1.0f);
+		UnityCallJava.Instance.TJCustomEvent("zltq_end", EndlessGameCtrl.Instance.m_score.ToString());
 		RefreshText();
 		EndlessGameCtrl.Instance.SetLayerShowOrHide(m_gameOverCG, 1, true);
 		UnityCallJava.Instance.openAd("level_fail");

@@ -41,7 +41,6 @@ public class SettleLayer : MonoBehaviour
         m_homeBtn = GameObject.Find("homeBtn").GetComponent<Button>();
         m_homeBtn.onClick.AddListener(OnHomeBtnClick);
         m_curLevelTxt.text = "第" + GameControll.Instance.m_level + "关";
-        UnityCallJava.Instance.TJCustomEvent("zltq_end", GameControll.Instance.m_curLevel.text);
     }
     private void RefreshSlider()
     {
@@ -73,6 +72,7 @@ public class SettleLayer : MonoBehaviour
     public void ShowLayer()
     {
         AudioManger.Instance.OncePlay("lose", 1f);
+        UnityCallJava.Instance.TJCustomEvent("zltq_end", GameControll.Instance.m_curLevel.text);
         RefreshSlider();
         GameControll.Instance.SetLayerShowOrHide(m_gameOverCG, 1, true);
         UnityCallJava.Instance.openAd("level_fail");

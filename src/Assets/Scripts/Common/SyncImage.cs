@@ -68,6 +68,7 @@ public class SyncImage : MonoBehaviour
             Sprite m_Sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
             image.sprite = m_Sprite;
         }
+        www.Dispose();
     }
 
     private IEnumerator LoadLocalImage(string url, Image image)
@@ -82,6 +83,7 @@ public class SyncImage : MonoBehaviour
             Sprite m_Sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
             image.sprite = m_Sprite;
         }
+        www.Dispose();
     }
 
     public string path
