@@ -154,13 +154,13 @@ public class GameControll : MonoBehaviour
 
     private void RefreshSlider()
     {
-        int targetCount = m_curTarget*100/m_targetCount;
-        if(targetCount>=100)
+        int degree = m_curTarget*100/m_targetCount;
+        if(degree>=100)
         {
-            targetCount=100;
+            degree=100;
         }
-        m_slider.value = targetCount;
-        m_degreeText.text = "已完成：" + targetCount + "%";
+        m_slider.value = degree;
+        m_degreeText.text = "已完成：" + degree + "%";
     }
 
     //旋转母柱体
@@ -170,7 +170,7 @@ public class GameControll : MonoBehaviour
         {
             return;
         }
-        float ms = Input.GetAxis("Mouse X");
+        float mouseInputX = Input.GetAxis("Mouse X");
         if (Input.GetMouseButtonDown(0))
         {
             isRotating = true;
@@ -181,7 +181,7 @@ public class GameControll : MonoBehaviour
         }
         if (isRotating)
         {
-            if (ms > 0.1 || ms < -0.1)
+            if (mouseInputX > 0.1 || mouseInputX < -0.1)
             {
                 if (!m_isCloseGuide)
                 {
@@ -190,8 +190,8 @@ public class GameControll : MonoBehaviour
                 }
                 if (m_mainCylinder)
                 {
-                    float y2 = -ms * GameData.Instance.m_rateMouse;
-                    m_mainCylinder.transform.Rotate(new Vector3(0, y2, 0));
+                    float newY = -mouseInputX * GameData.Instance.m_rateMouse;
+                    m_mainCylinder.transform.Rotate(new Vector3(0, newY, 0));
                 }
                 
             }
@@ -212,8 +212,8 @@ public class GameControll : MonoBehaviour
                 if (m_mainCylinder)
                 {
                     Vector2 delPos = Input.GetTouch(0).deltaPosition;
-                    float y1 = -delPos.x*GameData.Instance.m_rateTouch/Screen.width;
-                    m_mainCylinder.transform.Rotate(new Vector3(0, y1, 0));
+                    float newY = -delPos.x*GameData.Instance.m_rateTouch/Screen.width;
+                    m_mainCylinder.transform.Rotate(new Vector3(0, newY, 0));
                 }
 
             }
@@ -221,50 +221,50 @@ public class GameControll : MonoBehaviour
     }
     private void initPrefabsRandom(float y)
     {
-        GameObject item = Instantiate(m_CylinderPrefab, new Vector3(0, y, 0), Quaternion.identity);
-        item.transform.SetParent(m_mainCylinder.transform);
+        GameObject cylinder = Instantiate(m_CylinderPrefab, new Vector3(0, y, 0), Quaternion.identity);
+        cylinder.transform.SetParent(m_mainCylinder.transform);
         if (y == (float)0)
         {
-            item.tag = "Cylinder0";
+            cylinder.tag = "Cylinder0";
             for (int i = 0; i < m_posY.Length; i++)
             {
                 if (i == 0)
                 {
-                    int DefenseIndex = Random.Range(0, EggMove.Instance.m_safePrefabs.Length);
-                    GameObject itemDefense = Instantiate(EggMove.Instance.m_safePrefabs[DefenseIndex], new Vector3(0, m_posY[i] + y, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
-                    itemDefense.transform.SetParent(item.transform);
+                    int safeIndex = Random.Range(0, EggMove.Instance.m_safePrefabs.Length);
+                    GameObject safeItem = Instantiate(EggMove.Instance.m_safePrefabs[safeIndex], new Vector3(0, m_posY[i] + y, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
+                    safeItem.transform.SetParent(cylinder.transform);
                 }
                 else
                 {
-                    int index = ItemIndexWithPrority();
-                    GameObject item1 = Instantiate(m_prefabs[index], new Vector3(0, m_posY[i] + y, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
-                    item1.transform.SetParent(item.transform);
+                    int index = ItemIndexWithPriority();
+                    GameObject item = Instantiate(m_prefabs[index], new Vector3(0, m_posY[i] + y, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
+                    item.transform.SetParent(cylinder.transform);
                 }
                 m_itemCount = m_itemCount + 1;
             }
         }
         else {
-            item.tag = "Cylinder1";
+            cylinder.tag = "Cylinder1";
         }
     }
     //在母柱体里生成棱柱体
     public void CreateItemsToCylinder(string cylinderName)
     {
-        GameObject item;
+        GameObject cylinder;
         if (cylinderName == "Cylinder0")
         {
-            item = cylinder01;
+            cylinder = cylinder01;
         }
         else
         {
-            item = cylinder02;
+            cylinder = cylinder02;
         }
-        if (item)
+        if (cylinder)
         {
             //删除圆柱体子物体
-            for (int i = 0; i < item.transform.childCount; i++)
+            for (int i = 0; i < cylinder.transform.childCount; i++)
             {
-                Transform t = item.transform.GetChild(i);
+                Transform t = cylinder.transform.GetChild(i);
                 if (t.name == "cylinder01" || t.name == "cylinder02"||t.name== "moveSign(Clone)")
                 {
                     continue;
@@ -280,14 +280,14 @@ public class GameControll : MonoBehaviour
                 }
                 if (m_itemCount == m_targetCount - 1)
                 {
-                    GameObject windowItem = Instantiate(m_prefabsPool[m_prefabsPool.Length - 1], new Vector3(0, m_posY[i] + item.transform.position.y, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
-                    windowItem.transform.SetParent(item.transform);
+                    GameObject windowItem = Instantiate(m_prefabsPool[m_prefabsPool.Length - 1], new Vector3(0, m_posY[i] + cylinder.transform.position.y, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
+                    windowItem.transform.SetParent(cylinder.transform);
                 }
                 else
                 {
-                    int index = ItemIndexWithPrority();
-                    GameObject item1 = Instantiate(m_prefabs[index], new Vector3(0, m_posY[i] + item.transform.position.y, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
-                    item1.transform.SetParent(item.transform);
+                    int index = ItemIndexWithPriority();
+                    GameObject item = Instantiate(m_prefabs[index], new Vector3(0, m_posY[i] + cylinder.transform.position.y, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
+                    item.transform.SetParent(cylinder.transform);
                 }
                 m_itemCount = m_itemCount + 1;
             }
@@ -295,10 +295,10 @@ public class GameControll : MonoBehaviour
 
     }
 
-    public void ReviveGame(int diaNum, bool isLooKed)
+    public void ReviveGame(int diaNum, bool isLooked)
     {
         ReviveLayer.Instance.CloseReviveLayer();
-        if(isLooKed)
+        if(isLooked)
         {
             PlayerPrefs.SetInt("CurSorce", m_score);
             EggMove.Instance.ContinueGame();
@@ -335,9 +335,9 @@ public class GameControll : MonoBehaviour
     }
 
     //设置层的显示与隐藏
-    public void SetLayerShowOrHide(CanvasGroup CG, int aplpha, bool isShow)
+    public void SetLayerShowOrHide(CanvasGroup CG, int alpha, bool isShow)
     {
-        CG.alpha = aplpha;
+        CG.alpha = alpha;
         CG.interactable = isShow;
         CG.blocksRaycasts = isShow;
     }
@@ -378,17 +378,17 @@ public class GameControll : MonoBehaviour
         }
     }
 
-    public void CreatFlutter(string sorce)
+    public void CreatFlutter(string score)
     {
-        GameObject gaob= Instantiate(m_flutter, new Vector3(320, 606.4f, 0), Quaternion.identity);
-        gaob.transform.SetParent(GameObject.Find("Fullter").transform);
-        gaob.transform.localPosition = new Vector3(0, 20, 0);
-        gaob.transform.GetComponent<Text>().text = sorce;
-        gaob.transform.GetComponent<Text>().color = GameData.Instance.m_colorsDanger[m_dangerColorID];
-        gaob.transform.DOLocalMoveY(350,0.3f);
+        GameObject flutter= Instantiate(m_flutter, new Vector3(320, 606.4f, 0), Quaternion.identity);
+        flutter.transform.SetParent(GameObject.Find("Fullter").transform);
+        flutter.transform.localPosition = new Vector3(0, 20, 0);
+        flutter.transform.GetComponent<Text>().text = score;
+        flutter.transform.GetComponent<Text>().color = GameData.Instance.m_colorsDanger[m_dangerColorID];
+        flutter.transform.DOLocalMoveY(350,0.3f);
         Sequence mySequence = DOTween.Sequence();
-        mySequence.Append(gaob.transform.DOScale(1, 0.3f));
-        mySequence.Append(gaob.transform.DOLocalMoveY(500, 0.2f).OnComplete(() => { Destroy(gaob); }));
+        mySequence.Append(flutter.transform.DOScale(1, 0.3f));
+        mySequence.Append(flutter.transform.DOLocalMoveY(500, 0.2f).OnComplete(() => { Destroy(flutter); }));
     }
     //读取表格数据
     void ReadGameData()
@@ -421,7 +421,7 @@ public class GameControll : MonoBehaviour
     }
 
     //根据概率取Prefab
-    private int ItemIndexWithPrority()
+    private int ItemIndexWithPriority()
     {
         int sumWeight = 0;
         sumWeight = m_dataLD[m_level].sum*100;
@@ -433,9 +433,9 @@ public class GameControll : MonoBehaviour
             int second=0;
             for (int j = 0; j <= i; j++)
             {
-                second =second+ ProrityToInt(j);
+                second =second+ PriorityToInt(j);
             }
-            first = second-ProrityToInt(i);
+            first = second-PriorityToInt(i);
             if (first<= weightRandomNum&&weightRandomNum<= second)
             {
                 return i;
@@ -445,7 +445,7 @@ public class GameControll : MonoBehaviour
     }
 
     //数值整数化
-    private int ProrityToInt(int index)
+    private int PriorityToInt(int index)
     {
         int weight = 0;
         weight = m_dataLD[m_level].weights[index]*100;

@@ -8,28 +8,28 @@ public class MoveSign : MonoBehaviour
         {
             if (collider.name == "Egg")
             {
-                GameObject item = null;
+                GameObject cylinder = null;
                 if (transform.parent.tag == "Cylinder0")
                 {
-                    item = GameObject.FindGameObjectWithTag("Cylinder1");
+                    cylinder = GameObject.FindGameObjectWithTag("Cylinder1");
                 }
                 else if (transform.parent.tag == "Cylinder1")
                 {
-                    item = GameObject.FindGameObjectWithTag("Cylinder0");
+                    cylinder = GameObject.FindGameObjectWithTag("Cylinder0");
                 }
-                if (item)
+                if (cylinder)
                 {
                     if (GameControll.Instance.m_itemCount == GameControll.Instance.m_targetCount)
                     {
                         return;
                     }
-                    float item_y = item.transform.position.y;
-                    item_y = item_y - GameControll.Instance.m_cylinderDistance * 2;
-                    item.transform.position = new Vector3(0, item_y, 0);
+                    float cylinder_y = cylinder.transform.position.y;
+                    cylinder_y = cylinder_y - GameControll.Instance.m_cylinderDistance * 2;
+                    cylinder.transform.position = new Vector3(0, cylinder_y, 0);
                     float moveSign_y = GameControll.Instance.m_moveSign.transform.position.y;
-                    GameObject moveSign = Instantiate(GameControll.Instance.m_moveSign, new Vector3(0, moveSign_y + item_y, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
-                    moveSign.transform.SetParent(item.transform);
-                    GameControll.Instance.CreateItemsToCylinder(item.tag);
+                    GameObject moveSign = Instantiate(GameControll.Instance.m_moveSign, new Vector3(0, moveSign_y + cylinder_y, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
+                    moveSign.transform.SetParent(cylinder.transform);
+                    GameControll.Instance.CreateItemsToCylinder(cylinder.tag);
                     Destroy(this.gameObject);
                 }
 
@@ -39,24 +39,24 @@ public class MoveSign : MonoBehaviour
         {
             if (collider.name == "Egg")
             {
-                GameObject item = null;
+                GameObject cylinder = null;
                 if (transform.parent.tag == "Cylinder0")
                 {
-                    item = GameObject.FindGameObjectWithTag("Cylinder1");
+                    cylinder = GameObject.FindGameObjectWithTag("Cylinder1");
                 }
                 else if (transform.parent.tag == "Cylinder1")
                 {
-                    item = GameObject.FindGameObjectWithTag("Cylinder0");
+                    cylinder = GameObject.FindGameObjectWithTag("Cylinder0");
                 }
-                if (item)
+                if (cylinder)
                 {
-                    float item_y = item.transform.position.y;
-                    item_y = item_y - EndlessGameCtrl.Instance.m_cylinderDistance * 2;
-                    item.transform.position = new Vector3(0, item_y, 0);
+                    float cylinder_y = cylinder.transform.position.y;
+                    cylinder_y = cylinder_y - EndlessGameCtrl.Instance.m_cylinderDistance * 2;
+                    cylinder.transform.position = new Vector3(0, cylinder_y, 0);
                     float moveSign_y = EndlessGameCtrl.Instance.m_moveSign.transform.position.y;
-                    GameObject moveSign = Instantiate(EndlessGameCtrl.Instance.m_moveSign, new Vector3(0, moveSign_y + item_y, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
-                    moveSign.transform.SetParent(item.transform);
-                    EndlessGameCtrl.Instance.CreateItemsToCylinder(item.tag);
+                    GameObject moveSign = Instantiate(EndlessGameCtrl.Instance.m_moveSign, new Vector3(0, moveSign_y + cylinder_y, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
+                    moveSign.transform.SetParent(cylinder.transform);
+                    EndlessGameCtrl.Instance.CreateItemsToCylinder(cylinder.tag);
                     Destroy(this.gameObject);
                 }
 

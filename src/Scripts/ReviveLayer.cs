@@ -81,12 +81,12 @@ public class ReviveLayer : MonoBehaviour
 
     private void RefreshSlider()
     {
-        int targetCount = 100-GameControll.Instance.m_curTarget * 100 / GameControll.Instance.m_targetCount;
-        if(targetCount<=1)
+        int remaining = 100-GameControll.Instance.m_curTarget * 100 / GameControll.Instance.m_targetCount;
+        if(remaining<=1)
         {
-            targetCount = 1;
+            remaining = 1;
         }
-        m_text.text = "剩余：" + targetCount + "%";
+        m_text.text = "剩余：" + remaining + "%";
     }
 
     public void ShowReviveLayer()

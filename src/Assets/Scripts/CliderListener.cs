@@ -105,8 +105,8 @@ public class CliderListener : MonoBehaviour
                 {
                     for(int j = 0; j < childTrans.childCount; j++)
                     {
-                        Transform sangTrans = childTrans.GetChild(j);
-                        DeleteChild(sangTrans, originPos);
+                        Transform snagTrans = childTrans.GetChild(j);
+                        DeleteChild(snagTrans, originPos);
                     }
                     Destroy(childTrans.gameObject, 0.3f);
                 }
@@ -133,9 +133,9 @@ public class CliderListener : MonoBehaviour
                 {
                     for (int j = 0; j < childTrans.childCount; j++)
                     {
-                        Transform sangTrans = childTrans.GetChild(j);
-                        sangTrans.GetComponent<Renderer>().material.DOColor(myColor, 0.2f);
-                        DeleteChild(sangTrans, originPos);
+                        Transform snagTrans = childTrans.GetChild(j);
+                        snagTrans.GetComponent<Renderer>().material.DOColor(myColor, 0.2f);
+                        DeleteChild(snagTrans, originPos);
                     }
                     Destroy(childTrans.gameObject, 0.3f);
                 }

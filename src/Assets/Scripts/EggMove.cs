@@ -293,8 +293,8 @@ public class EggMove : MonoBehaviour
         m_revivePos = m_failedPos + 4;
 
         int num = Random.Range(0, m_safePrefabs.Length);
-        GameObject reviveEgg = Instantiate(m_safePrefabs[num], new Vector3(0, m_revivePos, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
-        reviveEgg.transform.SetParent(m_failedCylinder.transform);
+        GameObject safeItem = Instantiate(m_safePrefabs[num], new Vector3(0, m_revivePos, 0), Quaternion.Euler(new Vector3(-90, 0, 0)));
+        safeItem.transform.SetParent(m_failedCylinder.transform);
     }
 
     public void RemoveItems(Transform collider)
@@ -316,9 +316,9 @@ public class EggMove : MonoBehaviour
                 {
                     for (int j = 0; j < childTrans.childCount; j++)
                     {
-                        Transform sangTrans = childTrans.GetChild(j);
-                        sangTrans.GetComponent<Renderer>().material.DOColor(myColor, 0.2f);
-                        DeleteChild(sangTrans, originPos);
+                        Transform snagTrans = childTrans.GetChild(j);
+                        snagTrans.GetComponent<Renderer>().material.DOColor(myColor, 0.2f);
+                        DeleteChild(snagTrans, originPos);
                     }
                     Destroy(childTrans.gameObject, 0.3f);
                 }

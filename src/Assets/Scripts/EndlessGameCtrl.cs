@@ -97,8 +97,8 @@ public class EndlessGameCtrl : MonoBehaviour
         //暂时屏蔽音乐
         AudioManger.Instance.SetAudioMute();
         //新手教程
-        int IsNoviceGuide = PlayerPrefs.GetInt("IsNoviceGuide", 0);
-        if (IsNoviceGuide == 0)
+        int isNoviceGuide = PlayerPrefs.GetInt("IsNoviceGuide", 0);
+        if (isNoviceGuide == 0)
         {
             OpenNoviceGuide();
         }
@@ -180,33 +180,33 @@ public class EndlessGameCtrl : MonoBehaviour
 
     private void initPrefabsRandom(float y)
     {
-        GameObject game = Instantiate(m_CylinderPrefab, new Vector3(0.0f, y, 0.0f), Quaternion.identity);
-        game.transform.SetParent(m_mainCylinder.transform);
+        GameObject cylinder = Instantiate(m_CylinderPrefab, new Vector3(0.0f, y, 0.0f), Quaternion.identity);
+        cylinder.transform.SetParent(m_mainCylinder.transform);
         if (y == 0.0f)
         {
-            game.tag = "Cylinder0";
+            cylinder.tag = "Cylinder0";
             for (int i = 0; i < m_posY.Length; i++)
             {
                 if (i == 0)
                 {
                     //随机安全道具
                     int safeIndex = UnityEngine.Random.Range(0, EggMove.Instance.m_safePrefabs.Length);
-                    GameObject gameItem = Instantiate(EggMove.Instance.m_safePrefabs[safeIndex], new Vector3(0.0f, m_posY[i]+y, 0.0f), Quaternion.Euler(new Vector3(-90.0f, 0.0f, 0.0f)));
-                    gameItem.transform.SetParent(game.transform);
+                    GameObject item = Instantiate(EggMove.Instance.m_safePrefabs[safeIndex], new Vector3(0.0f, m_posY[i]+y, 0.0f), Quaternion.Euler(new Vector3(-90.0f, 0.0f, 0.0f)));
+                    item.transform.SetParent(cylinder.transform);
 
                 }
                 else
                 {                  
-                    int index = ItemIndexWithPrority();
-                    GameObject gameItem = Instantiate(m_prefabsPool[index], new Vector3(0.0f, m_posY[i] + y, 0.0f), Quaternion.Euler(new Vector3(-90.0f, 0.0f, 0.0f)));
-                    gameItem.transform.SetParent(game.transform);
+                    int index = ItemIndexWithPriority();
+                    GameObject item = Instantiate(m_prefabsPool[index], new Vector3(0.0f, m_posY[i] + y, 0.0f), Quaternion.Euler(new Vector3(-90.0f, 0.0f, 0.0f)));
+                    item.transform.SetParent(cylinder.transform);
                 }
 
             }
         }
         else
         {
-            game.tag = "Cylinder1";
+            cylinder.tag = "Cylinder1";
         }
 
     }
@@ -214,20 +214,20 @@ public class EndlessGameCtrl : MonoBehaviour
     //清理滚筒里的道具并重新生成
     public void CreateItemsToCylinder(string cylinderName)
     {
-		GameObject game;
+		GameObject cylinder;
 		if (cylinderName == "Cylinder0")
 		{
-			game = cylinder01;
+			cylinder = cylinder01;
 		}
 		else
 		{
-			game = cylinder02;
+			cylinder = cylinder02;
 		}
-        if (game)
+        if (cylinder)
         {
-            for (int i = 0; i < game.transform.childCount; i++)
+            for (int i = 0; i < cylinder.transform.childCount; i++)
             {
-                Transform trans = game.transform.GetChild(i);
+                Transform trans = cylinder.transform.GetChild(i);
                 if (trans.name == "cylinder01" || trans.name == "cylinder02" || trans.name == "moveSign(Clone)")
                 {
                     continue;
@@ -238,19 +238,19 @@ public class EndlessGameCtrl : MonoBehaviour
             }
 			for (int i = 0; i < m_posY.Length; i++)
 			{                
-				int index = ItemIndexWithPrority();
-				GameObject gameItem = Instantiate(m_prefabsPool[index], new Vector3(0.0f, m_posY[i]+game.transform.position.y, 0.0f), Quaternion.Euler(new Vector3(-90.0f, 0.0f, 0.0f)));
-				gameItem.transform.SetParent(game.transform);
+				int index = ItemIndexWithPriority();
+				GameObject item = Instantiate(m_prefabsPool[index], new Vector3(0.0f, m_posY[i]+cylinder.transform.position.y, 0.0f), Quaternion.Euler(new Vector3(-90.0f, 0.0f, 0.0f)));
+				item.transform.SetParent(cylinder.transform);
 
 			}
            
         }
     }
    // 复活游戏
-    public void ReviveGame(int diaNum,bool isLooKed)
+    public void ReviveGame(int diaNum,bool isLooked)
     {
         EndlessReviveLayer.Instance.CloseReviveLayer();
-        if (isLooKed)
+        if (isLooked)
         {
             PlayerPrefs.SetInt("CurSorce", m_score);
             EggMove.Instance.ContinueGame();
@@ -285,9 +285,9 @@ public class EndlessGameCtrl : MonoBehaviour
             PlayerPrefs.SetInt("HightestScore", m_score);
         }
     }
-    public void SetLayerShowOrHide(CanvasGroup CG, int aplpha, bool isShow)
+    public void SetLayerShowOrHide(CanvasGroup CG, int alpha, bool isShow)
     {
-        CG.alpha = aplpha;
+        CG.alpha = alpha;
         CG.interactable = isShow;
         CG.blocksRaycasts = isShow;
     }
@@ -323,18 +323,18 @@ public class EndlessGameCtrl : MonoBehaviour
         }
 
     }
-    public void CreatFlutter(string sorce)
+    public void CreatFlutter(string score)
 	{
 		
-		GameObject gaob = Instantiate(m_flutter, new Vector3(320.0f, 640.0f - 33.6f, 0.0f), Quaternion.identity);
-		gaob.transform.SetParent(GameObject.Find("Fullter").transform);
-		gaob.transform.localPosition = new Vector3(0, 20, 0);
-		gaob.transform.GetComponent<Text>().text = sorce;
-		gaob.transform.GetComponent<Text>().color = GameData.Instance.m_colorsDanger[m_themeColorIndex];
-		gaob.transform.DOLocalMoveY(350.0f, 0.3f);
-		Sequence sequen = DOTween.Sequence();
-		sequen.Append(gaob.transform.DOScale(1.0f,0.3f)).Append(gaob.transform.DOLocalMoveY(500.0f,0.2f).OnComplete(()=> {
-			Destroy(gaob);
+		GameObject flutter = Instantiate(m_flutter, new Vector3(320.0f, 640.0f - 33.6f, 0.0f), Quaternion.identity);
+		flutter.transform.SetParent(GameObject.Find("Fullter").transform);
+		flutter.transform.localPosition = new Vector3(0, 20, 0);
+		flutter.transform.GetComponent<Text>().text = score;
+		flutter.transform.GetComponent<Text>().color = GameData.Instance.m_colorsDanger[m_themeColorIndex];
+		flutter.transform.DOLocalMoveY(350.0f, 0.3f);
+		Sequence sequence = DOTween.Sequence();
+		sequence.Append(flutter.transform.DOScale(1.0f,0.3f)).Append(flutter.transform.DOLocalMoveY(500.0f,0.2f).OnComplete(()=> {
+			Destroy(flutter);
 		}));
         
 	}
@@ -356,7 +356,7 @@ public class EndlessGameCtrl : MonoBehaviour
 	/// 根据权重转换成整数
 	/// </summary>
 	/// <returns></returns>
-	private int ProrityToInt(int index)
+	private int PriorityToInt(int index)
 	{
 		int weight = 1;
 		// 0--20
@@ -420,12 +420,12 @@ public class EndlessGameCtrl : MonoBehaviour
 	/// <summary>
 	/// 根据权重(概率)来创建-----
 	/// </summary>
-	private int ItemIndexWithPrority()
+	private int ItemIndexWithPriority()
 	{
 		int totalWeightValue ;
 		int len = m_dataED.Length - 1;
 		// 根据当前分数阶段计算权重总值
-		totalWeightValue = ProrityToInt(len);
+		totalWeightValue = PriorityToInt(len);
 		int randomValue = UnityEngine.Random.Range(0, totalWeightValue);
 		//根据(当前分数阶段)things长度区间来判断返回随机几号预制件
 		for (int i = 0; i < len; i++)
@@ -434,9 +434,9 @@ public class EndlessGameCtrl : MonoBehaviour
 			int right = 0;
 			for (int j = 0; j <= i; j++)
 			{
-				right += ProrityToInt(j);
+				right += PriorityToInt(j);
 			}
-			left = right - ProrityToInt(i);
+			left = right - PriorityToInt(i);
 			if (left <= randomValue && randomValue <= right)
 			{
 				return i;

@@ -19,7 +19,7 @@ public class ExitLayer : MonoBehaviour
     }
 
     //Canvas控制
-    private CanvasGroup m_reviveCG;
+    private CanvasGroup m_exitCG;
 
     //继续游戏
     private Button m_continueBtn;
@@ -35,7 +35,7 @@ public class ExitLayer : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        m_reviveCG = GetComponent<CanvasGroup>();
+        m_exitCG = GetComponent<CanvasGroup>();
 
         m_continueBtn = GameObject.Find("btnContinue").GetComponent<Button>();
         m_continueBtn.onClick.AddListener(OnContinueBtnClick);
@@ -61,9 +61,9 @@ public class ExitLayer : MonoBehaviour
     //隐藏显示提示界面
     public void SetLayerShowOrHide(int alpha, bool isShow)
     {
-        m_reviveCG.alpha = alpha;
-        m_reviveCG.interactable = isShow;
-        m_reviveCG.blocksRaycasts = isShow;
+        m_exitCG.alpha = alpha;
+        m_exitCG.interactable = isShow;
+        m_exitCG.blocksRaycasts = isShow;
     }
 
 }

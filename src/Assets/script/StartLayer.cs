@@ -54,7 +54,7 @@ public class StartLayer : MonoBehaviour
     private GameObject m_setBg;
 
     //设置按钮后面的灰色面板
-    private Image m_iamge;
+    private Image m_image;
 
     //Canvas控制
     private CanvasGroup m_canvasGroup;
@@ -102,7 +102,7 @@ public class StartLayer : MonoBehaviour
     {
         if (GameData.Instance.m_isShowStartLayer)
         {
-            getKeyboardEcs();
+            getKeyboardEsc();
         }
     }
 
@@ -182,7 +182,7 @@ public class StartLayer : MonoBehaviour
     }
 
     //接收电脑键盘ESC键输入
-    private void getKeyboardEcs()
+    private void getKeyboardEsc()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {

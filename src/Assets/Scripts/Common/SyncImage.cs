@@ -65,8 +65,8 @@ public class SyncImage : MonoBehaviour
 
             File.WriteAllBytes(path + url.GetHashCode(), bytes);
 
-            Sprite m_Sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
-            image.sprite = m_Sprite;
+            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+            image.sprite = sprite;
         }
         www.Dispose();
     }
@@ -80,8 +80,8 @@ public class SyncImage : MonoBehaviour
         if (www.isDone && www.error == null)
         {
             Texture2D texture = www.texture;
-            Sprite m_Sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
-            image.sprite = m_Sprite;
+            Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
+            image.sprite = sprite;
         }
         www.Dispose();
     }

@@ -66,45 +66,45 @@ public class UnityCallJava : MonoBehaviour
     public void JavaAdCallBack(string javaParams)
     {
         string[] strArr = javaParams.Split('#');
-        int val0 = int.Parse(strArr[0]);
-        string val1 = strArr[1];
+        int id = int.Parse(strArr[0]);
+        string nameAd = strArr[1];
 
-        Debug.Log("Java回调函数  JavaAdCallBack:id=" + val0 + "  name=" + val1);
+        Debug.Log("Java回调函数  JavaAdCallBack:id=" + id + "  name=" + nameAd);
 
-        if (val1 == "level_fail_mfzs")
+        if (nameAd == "level_fail_mfzs")
         {
             if (GameData.Instance.m_gameMode == GameData.GameMode.LevelMode)
             {
                 //游戏闯关复活
-                if (val0 == 1)
+                if (id == 1)
                 {
                     GameControll.Instance.m_reviveCount = PlayerPrefs.GetInt("ReviveCount", 0);
                     GameControll.Instance.m_reviveCount++;
                     PlayerPrefs.SetInt("ReviveCount", GameControll.Instance.m_reviveCount);
 
-                    GameControll.Instance.ReviveGame(diaNum: 0, isLooKed: true);//不直接复活,先提示玩家复活二选项
+                    GameControll.Instance.ReviveGame(diaNum: 0, isLooked: true);//不直接复活,先提示玩家复活二选项
                 }
                 else
                 {
                     //广告未完整播放
-                    GameControll.Instance.ReviveGame(diaNum: 0, isLooKed: false);//通知玩家失败弹出选项
+                    GameControll.Instance.ReviveGame(diaNum: 0, isLooked: false);//通知玩家失败弹出选项
                 }
             }
             else if (GameData.Instance.m_gameMode == GameData.GameMode.EndlessMode)
             {
                 //游戏无尽复活
-                if (val0 == 1)
+                if (id == 1)
                 {
                     EndlessGameCtrl.Instance.m_reviveCount = PlayerPrefs.GetInt("ReviveCount", 0);
                     EndlessGameCtrl.Instance.m_reviveCount++;
                     PlayerPrefs.SetInt("ReviveCount", EndlessGameCtrl.Instance.m_reviveCount);
 
-                    EndlessGameCtrl.Instance.ReviveGame(diaNum: 0, isLooKed: true);//不直接复活,先提示玩家复活二选项
+                    EndlessGameCtrl.Instance.ReviveGame(diaNum: 0, isLooked: true);//不直接复活,先提示玩家复活二选项
                 }
                 else
                 {
                     //广告未完整播放
-                    EndlessGameCtrl.Instance.ReviveGame(diaNum: 0, isLooKed: false);//通知玩家失败弹出选项
+                    EndlessGameCtrl.Instance.ReviveGame(diaNum: 0, isLooked: false);//通知玩家失败弹出选项
                 }
             }
 
@@ -121,14 +121,14 @@ public class UnityCallJava : MonoBehaviour
     public void AndroidAdCheck(string javaParams)
     {
         string[] strArr = javaParams.Split('#');
-        int val0 = int.Parse(strArr[0]);
-        string val1 = strArr[1];
+        int id = int.Parse(strArr[0]);
+        string nameAd = strArr[1];
 
-        if (val1 == "level_fail_mfzs")
+        if (nameAd == "level_fail_mfzs")
         {
             if (GameData.Instance.m_gameMode == GameData.GameMode.LevelMode)
             {
-                if (val0 == 1)
+                if (id == 1)
                 {
                     Debug.Log("Unity检查回调:广告准备好了");
                     ReviveLayer.Instance.CheckReviveResult();//完整播放广告了开始复活
@@ -141,7 +141,7 @@ public class UnityCallJava : MonoBehaviour
             }
             else if(GameData.Instance.m_gameMode == GameData.GameMode.EndlessMode)
             {
-                if (val0 == 1)
+                if (id == 1)
                 {
                     Debug.Log("Unity检查回调:广告准备好了");
                     EndlessReviveLayer.Instance.CheckReviveResult();//完整播放广告了开始复活

@@ -24,34 +24,34 @@ public class XmlReader : MonoBehaviour
         parser.LoadXml(tempText.text);
         System.Security.SecurityElement element = parser.ToXml();
 
-        foreach (System.Security.SecurityElement element1 in element.Children)
+        foreach (System.Security.SecurityElement row in element.Children)
         {
-            if (element1.Tag.Equals("table"))
+            if (row.Tag.Equals("table"))
             {
                 ItemData itemData = new ItemData();
 
-                itemData.index = int.Parse(element1.Attribute("level"));
+                itemData.index = int.Parse(row.Attribute("level"));
                 itemData.items = new int[20];
-                itemData.items[0] = int.Parse(element1.Attribute("item1"));
-                itemData.items[1] = int.Parse(element1.Attribute("item2"));
-                itemData.items[2] = int.Parse(element1.Attribute("item3"));
-                itemData.items[3] = int.Parse(element1.Attribute("item4"));
-                itemData.items[4] = int.Parse(element1.Attribute("item5"));
-                itemData.items[5] = int.Parse(element1.Attribute("item6"));
-                itemData.items[6] = int.Parse(element1.Attribute("item7"));
-                itemData.items[7] = int.Parse(element1.Attribute("item8"));
-                itemData.items[8] = int.Parse(element1.Attribute("item9"));
-                itemData.items[9] = int.Parse(element1.Attribute("item10"));
-                itemData.items[10] = int.Parse(element1.Attribute("item11"));
-                itemData.items[11] = int.Parse(element1.Attribute("item12"));
-                itemData.items[12] = int.Parse(element1.Attribute("item13"));
-                itemData.items[13] = int.Parse(element1.Attribute("item14"));
-                itemData.items[14] = int.Parse(element1.Attribute("item15"));
-                itemData.items[15] = int.Parse(element1.Attribute("item16"));
-                itemData.items[16] = int.Parse(element1.Attribute("item17"));
-                itemData.items[17] = int.Parse(element1.Attribute("item18"));
-                itemData.items[18] = int.Parse(element1.Attribute("item19"));
-                itemData.items[19] = int.Parse(element1.Attribute("item20"));
+                itemData.items[0] = int.Parse(row.Attribute("item1"));
+                itemData.items[1] = int.Parse(row.Attribute("item2"));
+                itemData.items[2] = int.Parse(row.Attribute("item3"));
+                itemData.items[3] = int.Parse(row.Attribute("item4"));
+                itemData.items[4] = int.Parse(row.Attribute("item5"));
+                itemData.items[5] = int.Parse(row.Attribute("item6"));
+                itemData.items[6] = int.Parse(row.Attribute("item7"));
+                itemData.items[7] = int.Parse(row.Attribute("item8"));
+                itemData.items[8] = int.Parse(row.Attribute("item9"));
+                itemData.items[9] = int.Parse(row.Attribute("item10"));
+                itemData.items[10] = int.Parse(row.Attribute("item11"));
+                itemData.items[11] = int.Parse(row.Attribute("item12"));
+                itemData.items[12] = int.Parse(row.Attribute("item13"));
+                itemData.items[13] = int.Parse(row.Attribute("item14"));
+                itemData.items[14] = int.Parse(row.Attribute("item15"));
+                itemData.items[15] = int.Parse(row.Attribute("item16"));
+                itemData.items[16] = int.Parse(row.Attribute("item17"));
+                itemData.items[17] = int.Parse(row.Attribute("item18"));
+                itemData.items[18] = int.Parse(row.Attribute("item19"));
+                itemData.items[19] = int.Parse(row.Attribute("item20"));
 
                 itemDataList.Add(itemData);
 
@@ -81,40 +81,40 @@ public class XmlReader : MonoBehaviour
         parser.LoadXml(tempText.text);
         System.Security.SecurityElement element = parser.ToXml();
 
-        foreach (System.Security.SecurityElement element1 in element.Children)
+        foreach (System.Security.SecurityElement row in element.Children)
         {
-            if (element1.Tag.Equals("table"))
+            if (row.Tag.Equals("table"))
             {
                 LevelData levelData = new LevelData();
 
-                levelData.level = int.Parse(element1.Attribute("level"));
-                levelData.targetCount = int.Parse(element1.Attribute("targetCount"));
-                levelData.itemColorId = int.Parse(element1.Attribute("itemColorId"));
-                levelData.clearColorID = int.Parse(element1.Attribute("clearColorID"));
-                levelData.cylinderColorID = int.Parse(element1.Attribute("cylinderColorID"));
-                levelData.sum = int.Parse(element1.Attribute("sum"));
+                levelData.level = int.Parse(row.Attribute("level"));
+                levelData.targetCount = int.Parse(row.Attribute("targetCount"));
+                levelData.itemColorId = int.Parse(row.Attribute("itemColorId"));
+                levelData.clearColorID = int.Parse(row.Attribute("clearColorID"));
+                levelData.cylinderColorID = int.Parse(row.Attribute("cylinderColorID"));
+                levelData.sum = int.Parse(row.Attribute("sum"));
 
                 levelData.weights = new int[20];
-                levelData.weights[0] = int.Parse(element1.Attribute("weight1"));
-                levelData.weights[1] = int.Parse(element1.Attribute("weight2"));
-                levelData.weights[2] = int.Parse(element1.Attribute("weight3"));
-                levelData.weights[3] = int.Parse(element1.Attribute("weight4"));
-                levelData.weights[4] = int.Parse(element1.Attribute("weight5"));
-                levelData.weights[5] = int.Parse(element1.Attribute("weight6"));
-                levelData.weights[6] = int.Parse(element1.Attribute("weight7"));
-                levelData.weights[7] = int.Parse(element1.Attribute("weight8"));
-                levelData.weights[8] = int.Parse(element1.Attribute("weight9"));
-                levelData.weights[9] = int.Parse(element1.Attribute("weight10"));
-                levelData.weights[10] = int.Parse(element1.Attribute("weight11"));
-                levelData.weights[11] = int.Parse(element1.Attribute("weight12"));
-                levelData.weights[12] = int.Parse(element1.Attribute("weight13"));
-                levelData.weights[13] = int.Parse(element1.Attribute("weight14"));
-                levelData.weights[14] = int.Parse(element1.Attribute("weight15"));
-                levelData.weights[15] = int.Parse(element1.Attribute("weight16"));
-                levelData.weights[16] = int.Parse(element1.Attribute("weight17"));
-                levelData.weights[17] = int.Parse(element1.Attribute("weight18"));
-                levelData.weights[18] = int.Parse(element1.Attribute("weight19"));
-                levelData.weights[19] = int.Parse(element1.Attribute("weight20"));
+                levelData.weights[0] = int.Parse(row.Attribute("weight1"));
+                levelData.weights[1] = int.Parse(row.Attribute("weight2"));
+                levelData.weights[2] = int.Parse(row.Attribute("weight3"));
+                levelData.weights[3] = int.Parse(row.Attribute("weight4"));
+                levelData.weights[4] = int.Parse(row.Attribute("weight5"));
+                levelData.weights[5] = int.Parse(row.Attribute("weight6"));
+                levelData.weights[6] = int.Parse(row.Attribute("weight7"));
+                levelData.weights[7] = int.Parse(row.Attribute("weight8"));
+                levelData.weights[8] = int.Parse(row.Attribute("weight9"));
+                levelData.weights[9] = int.Parse(row.Attribute("weight10"));
+                levelData.weights[10] = int.Parse(row.Attribute("weight11"));
+                levelData.weights[11] = int.Parse(row.Attribute("weight12"));
+                levelData.weights[12] = int.Parse(row.Attribute("weight13"));
+                levelData.weights[13] = int.Parse(row.Attribute("weight14"));
+                levelData.weights[14] = int.Parse(row.Attribute("weight15"));
+                levelData.weights[15] = int.Parse(row.Attribute("weight16"));
+                levelData.weights[16] = int.Parse(row.Attribute("weight17"));
+                levelData.weights[17] = int.Parse(row.Attribute("weight18"));
+                levelData.weights[18] = int.Parse(row.Attribute("weight19"));
+                levelData.weights[19] = int.Parse(row.Attribute("weight20"));
 
 
                 levelDataList.Add(levelData);
@@ -145,27 +145,27 @@ public class XmlReader : MonoBehaviour
         parser.LoadXml(tempText.text);
         System.Security.SecurityElement element = parser.ToXml();
 
-        foreach (System.Security.SecurityElement element1 in element.Children)
+        foreach (System.Security.SecurityElement row in element.Children)
         {
-            if (element1.Tag.Equals("table"))
+            if (row.Tag.Equals("table"))
             {
                 EndlessData endlessData = new EndlessData();
 
-                endlessData.id = int.Parse(element1.Attribute("id"));
+                endlessData.id = int.Parse(row.Attribute("id"));
 
                 endlessData.weights = new int[10];
 
 
-                endlessData.weights[0] = int.Parse(element1.Attribute("score20"));
-                endlessData.weights[1] = int.Parse(element1.Attribute("score50"));
-                endlessData.weights[2] = int.Parse(element1.Attribute("score100"));
-                endlessData.weights[3] = int.Parse(element1.Attribute("score180"));
-                endlessData.weights[4] = int.Parse(element1.Attribute("score250"));
-                endlessData.weights[5] = int.Parse(element1.Attribute("score350"));
-                endlessData.weights[6] = int.Parse(element1.Attribute("score500"));
-                endlessData.weights[7] = int.Parse(element1.Attribute("score800"));
-                endlessData.weights[8] = int.Parse(element1.Attribute("score1500"));
-                endlessData.weights[9] = int.Parse(element1.Attribute("score3000"));
+                endlessData.weights[0] = int.Parse(row.Attribute("score20"));
+                endlessData.weights[1] = int.Parse(row.Attribute("score50"));
+                endlessData.weights[2] = int.Parse(row.Attribute("score100"));
+                endlessData.weights[3] = int.Parse(row.Attribute("score180"));
+                endlessData.weights[4] = int.Parse(row.Attribute("score250"));
+                endlessData.weights[5] = int.Parse(row.Attribute("score350"));
+                endlessData.weights[6] = int.Parse(row.Attribute("score500"));
+                endlessData.weights[7] = int.Parse(row.Attribute("score800"));
+                endlessData.weights[8] = int.Parse(row.Attribute("score1500"));
+                endlessData.weights[9] = int.Parse(row.Attribute("score3000"));
 
 
                 endlessDataList.Add(endlessData);
