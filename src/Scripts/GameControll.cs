@@ -88,7 +88,7 @@ public class GameControll : MonoBehaviour
         int nextlevel = m_level + 1;
         m_nextLevel.text = nextlevel.ToString();
         RefreshSlider();
-        initPrefabsRandom((float)0);
+        initPrefabsRandom(0);
         initPrefabsRandom(m_cylinderDistance);
         
         cylinder01 = GameObject.FindGameObjectWithTag("Cylinder0");
@@ -223,7 +223,7 @@ public class GameControll : MonoBehaviour
     {
         GameObject cylinder = Instantiate(m_CylinderPrefab, new Vector3(0, y, 0), Quaternion.identity);
         cylinder.transform.SetParent(m_mainCylinder.transform);
-        if (y == (float)0)
+        if (y == 0)
         {
             cylinder.tag = "Cylinder0";
             for (int i = 0; i < m_posY.Length; i++)
@@ -397,8 +397,8 @@ public class GameControll : MonoBehaviour
         m_dataID = GameData.Instance.m_dataID;
         m_maxLevel = m_dataID.Length - 1;
         m_level = PlayerPrefs.GetInt("GameLevel", 1);
-        m_targetCount = (m_dataLD[m_level]).targetCount*2;
-        m_dangerColorID = (m_dataLD[m_level]).itemColorId;
+        m_targetCount = m_dataLD[m_level].targetCount*2;
+        m_dangerColorID = m_dataLD[m_level].itemColorId;
         InitPrefabs();
         m_dangerMaterial.color = GameData.Instance.m_colorsDanger[m_dangerColorID];
         m_scoreText.color = GameData.Instance.m_colorsDanger[m_dangerColorID];
@@ -423,8 +423,7 @@ public class GameControll : MonoBehaviour
     //根据概率取Prefab
     private int ItemIndexWithPriority()
     {
-        int sumWeight = 0;
-        sumWeight = m_dataLD[m_level].sum*100;
+        int sumWeight = m_dataLD[m_level].sum*100;
         int weightRandomNum = Random.Range(0, sumWeight);
         int counts = m_dataLD[m_level].weights.Length;
         for (int i = 0; i < counts; i++)
@@ -447,8 +446,6 @@ public class GameControll : MonoBehaviour
     //数值整数化
     private int PriorityToInt(int index)
     {
-        int weight = 0;
-        weight = m_dataLD[m_level].weights[index]*100;
-        return weight;
+        return m_dataLD[m_level].weights[index]*100;
     }
 }

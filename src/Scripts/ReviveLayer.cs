@@ -17,7 +17,7 @@ public class ReviveLayer : MonoBehaviour
     private Text m_timeTxt;
     private Text m_diaNumTxt;
     private float m_intervalTime = 1f;
-    public UnityEngine.UI.Text m_text;
+    public Text m_text;
     private Image m_heart;
     private Image m_timerBg;
     Sequence sequence;

@@ -226,18 +226,12 @@ public class EggMove : MonoBehaviour
     {
         if (namePs == "bounce")
         {
-            float posX = pos.x;
-            float posY = pos.y;
-            float posZ = pos.z;
-            m_bouncePS.transform.position = new Vector3(posX, posY, posZ);
+            m_bouncePS.transform.position = pos;
             m_bouncePS.Play();
         }
         else if (namePs == "crash")
         {
-            float posX = pos.x;
-            float posY = pos.y - 0.3f;
-            float posZ = pos.z;
-            GameObject crashObj = Instantiate(m_crashPS.gameObject, new Vector3(posX, posY, posZ), Quaternion.identity);
+            GameObject crashObj = Instantiate(m_crashPS.gameObject, new Vector3(pos.x, pos.y - 0.3f, pos.z), Quaternion.identity);
             crashObj.GetComponent<ParticleSystem>().Play();
             Destroy(crashObj, 0.5f);
         }
@@ -273,18 +267,12 @@ public class EggMove : MonoBehaviour
     public void ReviveGame()
     {
         m_rigidbody.isKinematic = false;
-        float eggX = transform.position.x;
-        float eggY = transform.position.y;
-        float eggZ = transform.position.z;
-        transform.position = new Vector3(eggX, eggY + m_revivePosY, eggZ);
+        transform.position = new Vector3(transform.position.x, transform.position.y + m_revivePosY, transform.position.z);
         m_tail.SetActive(true);
         setStartSpeed();
 
-        Camera m_camera = GameObject.Find("GameCamera").GetComponent<Camera>();
-        float camX = m_camera.transform.position.x;
-        float camY = m_camera.transform.position.y + m_revivePosY;
-        float camZ = m_camera.transform.position.z;
-        m_camera.transform.position = new Vector3(camX, camY, camZ);
+        Camera gameCamera = GameObject.Find("GameCamera").GetComponent<Camera>();
+        gameCamera.transform.position = new Vector3(gameCamera.transform.position.x, gameCamera.transform.position.y + m_revivePosY, gameCamera.transform.position.z);
     }
 
     public void ContinueGame() {

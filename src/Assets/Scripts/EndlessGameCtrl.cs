@@ -402,7 +402,7 @@ public class EndlessGameCtrl : MonoBehaviour
 		// 801--1500
 		else if (m_score > 800 && m_score <= 1500)
 		{
-			weight = (m_dataED[index].weights[8]  ) * 100;
+			weight = m_dataED[index].weights[8] * 100;
 		}
 		// 1501--3000
 		else if (m_score > 1500 && m_score <= 3000)

@@ -191,8 +191,7 @@ public class UnityCallJava : MonoBehaviour
     {
         if (m_curActivity != null)
         {
-            int getVal = m_curActivity.Call<int>("getGiftCtrlFlagUse", giftId);
-            return getVal;
+            return m_curActivity.Call<int>("getGiftCtrlFlagUse", giftId);
         }
         else
         {
@@ -276,8 +275,7 @@ public class UnityCallJava : MonoBehaviour
     {
         if (m_curActivity != null)
         {
-            bool flag = m_curActivity.Call<bool>("isMoreGameBtn");
-            return flag;
+            return m_curActivity.Call<bool>("isMoreGameBtn");
         }
         return false;
     }

@@ -16,9 +16,7 @@ public class XmlReader : MonoBehaviour
     public static List<ItemData> ReadItemData(string path)
     {
         List<ItemData> itemDataList = new List<ItemData>();
-        TextAsset tempText = new TextAsset();
-
-        tempText = Resources.Load(path) as TextAsset;
+        TextAsset tempText = Resources.Load(path) as TextAsset;
 
         Mono.Xml.SecurityParser parser = new Mono.Xml.SecurityParser();
         parser.LoadXml(tempText.text);
@@ -73,9 +71,7 @@ public class XmlReader : MonoBehaviour
     public static List<LevelData> ReadLevelData(string path)
     {
         List<LevelData> levelDataList = new List<LevelData>();
-        TextAsset tempText = new TextAsset();
-
-        tempText = Resources.Load(path) as TextAsset;
+        TextAsset tempText = Resources.Load(path) as TextAsset;
 
         Mono.Xml.SecurityParser parser = new Mono.Xml.SecurityParser();
         parser.LoadXml(tempText.text);
@@ -137,9 +133,7 @@ public class XmlReader : MonoBehaviour
     public static List<EndlessData> ReadEndlessData(string path)
     {
         List<EndlessData> endlessDataList = new List<EndlessData>();
-        TextAsset tempText = new TextAsset();
-
-        tempText = Resources.Load(path) as TextAsset;
+        TextAsset tempText = Resources.Load(path) as TextAsset;
 
         Mono.Xml.SecurityParser parser = new Mono.Xml.SecurityParser();
         parser.LoadXml(tempText.text);
