@@ -62,7 +62,7 @@ public static class Host
                 {
                     goto default;
                 }
-                Frames((int)(number / 0.02f));
+                Frames((int)(number / Time.fixedDeltaTime));
                 break;
             case "quit":
                 quit = true;

@@ -68,7 +68,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal const float fixedDeltaTime = 0.02f;
+        public const float fixedDeltaTime = 0.02f;
         internal static float time;
         public static float timeScale = 1;
 
