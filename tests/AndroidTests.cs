@@ -1,4 +1,4 @@
-// Jobs 10 and 11: the promoted icons and the Android bridge's calls and callbacks.
+// The promoted icons and the Android bridge's calls and callbacks.
 using System;
 using System.Diagnostics;
 using System.IO;

@@ -1,4 +1,4 @@
-// Job 7 and the egg's star: endless mode, its score bands, the star's impact and EggTrriger's smashes.
+// Endless mode and the egg's star: the score bands, the star's impact and EggTrriger's smashes.
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;

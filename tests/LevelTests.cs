@@ -1,4 +1,4 @@
-// Jobs 3, 4 and 5: level play, the egg and the layers, the victory; and the rules they rest on.
+// Level play, the egg and the layers, the victory; and the rules they rest on.
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;

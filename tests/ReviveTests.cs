@@ -1,4 +1,4 @@
-// Job 6: death, the revive panel and the rewarded ad, the settle panel; the revive limit and the ad's answers.
+// Death, the revive panel and the rewarded ad, the settle panel; the revive limit and the ad's answers.
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;

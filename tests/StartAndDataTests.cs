@@ -1,4 +1,4 @@
-// Jobs 1, 2, 8 and 9: the data tables, the start screen, the best score and the sound.
+// The data tables, the start screen, the best score and the sound.
 using System.Linq;
 using UnityEngine;
 using Xunit;
